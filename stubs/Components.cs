@@ -1,0 +1,69 @@
+// Stand-in for Unity's built-in components (UnityEngine): camera, rigidbody, renderers and material. Nothing is drawn or simulated here; they keep what the scripts set.
+namespace UnityEngine
+{
+    public class Camera : Component
+    {
+        public bool orthographic;
+        public float orthographicSize = 5;
+
+        /// <summary>
+        /// The first camera among the live objects.
+        /// </summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (var gameObject in GameObject.all)
+                {
+                    var camera = gameObject.GetComponent<Camera>();
+                    if (camera != null)
+                    {
+                        return camera;
+                    }
+                }
+                return null;
+            }
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        public bool useGravity = true;
+        public bool isKinematic;
+    }
+
+    public class Material
+    {
+        public Color color = new Color(1, 1, 1, 1);
+    }
+
+    public class Renderer : Component
+    {
+        public Material material = new Material();
+    }
+
+    public class LineRenderer : Component
+    {
+        readonly Vector3[] positions = new Vector3[2];
+
+        public void SetPosition(int index, Vector3 position)
+        {
+            positions[index] = position;
+        }
+
+        public Vector3 GetPosition(int index)
+        {
+            return positions[index];
+        }
+    }
+
+    public class TrailRenderer : Component
+    {
+        /// <summary>
+        /// Removes the trail drawn so far; nothing is drawn here, so there is nothing to remove.
+        /// </summary>
+        public void Clear()
+        {
+        }
+    }
+}
