@@ -172,6 +172,12 @@ public class NL_MotionController : MonoBehaviour
         prevTime1 = 0.0f;//初期化
         prevTime2 = 0.0f;//初期化
         prevTime3 = 0.0f;//初期化
+        prevTheta1 = 0.0f;//初期化
+        prevTheta2 = 0.0f;//初期化
+        prevTheta3 = 0.0f;//初期化
+        T1 = 0.0f;//初期化
+        T2 = 0.0f;//初期化
+        T3 = 0.0f;//初期化
 
         // Empty text falls back to the default angle; text float.Parse cannot read throws and
         // stops the rest of Start.

@@ -144,6 +144,19 @@ public class JobTests
     }
 
     [Fact]
+    public void NonlinearResetOnTheNegativeSideCarriesNoPeriodOrCountOver()
+    {
+        Player.Load("Nonlinear");
+        Do("click NL_StartButton", "frames 60", "click NL_ResetButton", "click NL_StartButton", "frames 1");
+        Assert.Equal("T1 = 0.00000 [s]", Text("T1Text"));
+        Assert.Equal("T2 = 0.00000 [s]", Text("T2Text"));
+        Assert.Equal("T3 = 0.00000 [s]", Text("T3Text"));
+        var log = Logged("frames 120");
+        Assert.True(Number("T1Text") > 1);
+        Assert.DoesNotContain("記録回数", log);
+    }
+
+    [Fact]
     public void NumericalIntegralComparesEulerSemiImplicitAndClosedFormByEnergy()
     {
         Player.Load("NumericalIntegral");
