@@ -169,6 +169,11 @@ public class DP_MotionController : MonoBehaviour
         thetaDot3 = thetaDot03;
         thetaDot4 = thetaDot04;
 
+        prevThetaDot1 = thetaDot01;
+        prevThetaDot2 = thetaDot02;
+        prevThetaDot3 = thetaDot03;
+        prevThetaDot4 = thetaDot04;
+
         sp1 = GameObject.Find("Sphere1");
         sp2 = GameObject.Find("Sphere2");
         sp3 = GameObject.Find("Sphere3");
@@ -275,8 +280,8 @@ public class DP_MotionController : MonoBehaviour
                         thetaDot2 += dt * (coeff * 2 * (Mathf.Sin(theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2)) + (2 * theta1 * theta1 + theta2 * theta2 * Mathf.Cos(theta12)) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
 
                         // Method 1 moves the angles with the velocity from the previous frame. The
-                        // velocity just computed is only stored for use on the next step. Both
-                        // prevThetaDot fields start at zero and are not reset in Start.
+                        // velocity just computed is only stored for use on the next step. Start sets
+                        // both prevThetaDot fields to the starting velocities.
                         theta1 += prevThetaDot1 * dt;
                         theta2 += prevThetaDot2 * dt;
 
