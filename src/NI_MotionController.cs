@@ -180,9 +180,9 @@ public class NI_MotionController : MonoBehaviour
         prevTheta3 = theta03;
         pprevTheta3 = theta03;
 
-        thetaDot1 = thetaDot01_deg/180.0f*Mathf.PI; //角速度の初期値をいれる(度数からラジアンに変換済み)
-        thetaDot2 = thetaDot02_deg/180.0f*Mathf.PI; //角速度の初期値をいれる(度数からラジアンに変換済み)
-        thetaDot3 = thetaDot03_deg/180.0f*Mathf.PI; //角速度の初期値をいれる(度数からラジアンに変換済み)
+        thetaDot01 = thetaDot01_deg/180.0f*Mathf.PI; //角速度の初期値をいれる(度数からラジアンに変換済み)
+        thetaDot02 = thetaDot02_deg/180.0f*Mathf.PI; //角速度の初期値をいれる(度数からラジアンに変換済み)
+        thetaDot03 = thetaDot03_deg/180.0f*Mathf.PI; //角速度の初期値をいれる(度数からラジアンに変換済み)
 
         thetaDot1 = thetaDot01; //角速度の初期値をいれる(度数からラジアンに変換済み)
         thetaDot2 = thetaDot02; //角速度の初期値をいれる(度数からラジアンに変換済み)

@@ -185,6 +185,15 @@ public class JobTests
     }
 
     [Fact]
+    public void NumericalIntegralStartsWithTheAngularVelocitySetOnTheController()
+    {
+        Player.Load("NumericalIntegral");
+        Script<NI_MotionController>().thetaDot01_deg = 60;
+        Do("click NI_ResetButton", "click NI_StartButton", "frames 1");
+        Assert.Equal(Sin(11), Position("Sphere1").x, 5);
+    }
+
+    [Fact]
     public void MethodTogglesTakeTheNameOfTheToggleThatIsOn()
     {
         Player.Load("NumericalIntegral");
