@@ -145,7 +145,7 @@ public static class Player
     /// <summary>
     /// The scene's name, each Text, Slider and Dropdown, and the position of each sphere.
     /// </summary>
-    public static void PrintScreen()
+    static void PrintScreen()
     {
         Console.WriteLine("--- " + scene);
         foreach (var gameObject in GameObject.all)
@@ -214,7 +214,7 @@ public static class Player
         return false;
     }
 
-    static T Add<T>(string name) where T : Component
+    static T Add<T>(string name) where T : Component, new()
     {
         return new GameObject(name).AddComponent<T>();
     }

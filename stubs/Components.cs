@@ -4,7 +4,7 @@ namespace UnityEngine
     public class Camera : Component
     {
         public bool orthographic;
-        public float orthographicSize = 5;
+        public float orthographicSize;
 
         /// <summary>
         /// The first camera among the live objects.
@@ -28,13 +28,13 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public bool useGravity = true;
+        public bool useGravity;
         public bool isKinematic;
     }
 
     public class Material
     {
-        public Color color = new Color(1, 1, 1, 1);
+        public Color color;
     }
 
     public class Renderer : Component
@@ -49,11 +49,6 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 position)
         {
             positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return positions[index];
         }
     }
 

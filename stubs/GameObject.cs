@@ -39,14 +39,9 @@ namespace UnityEngine
             return default;
         }
 
-        public T AddComponent<T>() where T : Component
+        public T AddComponent<T>() where T : Component, new()
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(Type componentType)
-        {
-            var component = (Component)Activator.CreateInstance(componentType);
+            var component = new T();
             component.gameObject = this;
             components.Add(component);
             return component;
@@ -80,8 +75,6 @@ namespace UnityEngine
             set => gameObject.name = value;
         }
 
-        public Transform transform => gameObject.transform;
-
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
@@ -91,7 +84,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         public Vector3 position;
-        public Vector3 localScale = new Vector3(1, 1, 1);
+        public Vector3 localScale;
     }
 
     public class MonoBehaviour : Component

@@ -3,7 +3,7 @@ namespace UnityEngine.UI
 {
     public class Text : MonoBehaviour
     {
-        public string text = "";
+        public string text;
     }
 
     public class Slider : MonoBehaviour

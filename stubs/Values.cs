@@ -50,7 +50,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static int targetFrameRate = -1;
+        public static int targetFrameRate;
 
         /// <summary>
         /// Raised by Quit; the host ends the player on it.

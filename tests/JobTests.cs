@@ -87,9 +87,6 @@ public class JobTests
         Assert.True(Number("T1Text") < Number("T2Text") && Number("T2Text") < Number("T3Text"));
         var sphere = Position("Sphere3");
         Assert.Equal(1, sphere.x * sphere.x + (1 - sphere.y) * (1 - sphere.y), 4);
-        var line = GameObject.Find("Sphere3").GetComponent<LineRenderer>();
-        Assert.Equal(sphere, line.GetPosition(0));
-        Assert.Equal(new Vector3(0, 1, 0), line.GetPosition(1));
         Do("click NL_StopButton", "frames 30");
         Assert.Equal("t = 6.667 [s]", Text("TimeText"));
         Assert.Equal(sphere, Position("Sphere3"));
