@@ -69,11 +69,7 @@ namespace UnityEngine
     {
         public GameObject gameObject;
 
-        public override string name
-        {
-            get => gameObject.name;
-            set => gameObject.name = value;
-        }
+        public override string name => gameObject.name;
 
         public T GetComponent<T>()
         {
