@@ -200,6 +200,8 @@ public class DP_MotionController : MonoBehaviour
 
         initialEnergy12 = mass * gravityAcc * y01 + mass * gravityAcc * y02;
         initialEnergy34 = mass * gravityAcc * y03 + mass * gravityAcc * y04;
+        energy12 = initialEnergy12;
+        energy34 = initialEnergy34;
 
         // Each string runs from its own sphere up to its anchor: the pivot for the upper bob, the
         // upper bob for the lower one.

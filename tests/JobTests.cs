@@ -255,7 +255,7 @@ public class JobTests
         Do("pick Dropdown1 1", "click DP_StartButton", "frames 3");
         var fresh = Position("Sphere2");
         var energy = Slider("Slider1");
-        Do("frames 60", "click DP_ResetButton", "click DP_StartButton", "frames 3");
+        Do("frames 1800", "click DP_ResetButton", "click DP_StartButton", "frames 3");
         Assert.Equal(fresh, Position("Sphere2"));
         Assert.Equal(energy, Slider("Slider1"));
     }
