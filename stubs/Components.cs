@@ -1,4 +1,4 @@
-// Stand-in for Unity's built-in components (UnityEngine): camera, rigidbody, renderers and material. Nothing is drawn or simulated here; they keep what the scripts set.
+// Stand-in for Unity's built-in components (UnityEngine): camera, rigidbody, renderers and material. Nothing is drawn or simulated here; the camera, rigidbodies and materials keep what the scripts set.
 namespace UnityEngine
 {
     public class Camera : Component
@@ -44,11 +44,11 @@ namespace UnityEngine
 
     public class LineRenderer : Component
     {
-        readonly Vector3[] positions = new Vector3[2];
-
+        /// <summary>
+        /// Moves one end of the drawn line; nothing is drawn here, so nothing is kept.
+        /// </summary>
         public void SetPosition(int index, Vector3 position)
         {
-            positions[index] = position;
         }
     }
 
