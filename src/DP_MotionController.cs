@@ -70,8 +70,8 @@ public class DP_MotionController : MonoBehaviour
         inputField4 = inputField4.GetComponent<InputField>();
 
         // The first run ignores the input fields and uses 10, 20, 30, 40 degrees. Later runs read
-        // the fields, and an empty field falls back to the same default. float.Parse throws on
-        // text that is not a number, which would abort the rest of Start.
+        // the fields, and an empty field, or text that is not a number, falls back to the same
+        // default.
         if (initialSetup)
         {
             input1 = 10;
@@ -83,40 +83,40 @@ public class DP_MotionController : MonoBehaviour
         }
         else
         {
-            if (inputField1.text == "")
+            if (!float.TryParse(inputField1.text, out float parsed1))
             {
                 input1 = 10;
             }
             else
             {
-                input1 = float.Parse(inputField1.text);
+                input1 = parsed1;
             }
 
-            if (inputField2.text == "")
+            if (!float.TryParse(inputField2.text, out float parsed2))
             {
                 input2 = 20;
             }
             else
             {
-                input2 = float.Parse(inputField2.text);
+                input2 = parsed2;
             }
 
-            if (inputField3.text == "")
+            if (!float.TryParse(inputField3.text, out float parsed3))
             {
                 input3 = 30;
             }
             else
             {
-                input3 = float.Parse(inputField3.text);
+                input3 = parsed3;
             }
 
-            if (inputField4.text == "")
+            if (!float.TryParse(inputField4.text, out float parsed4))
             {
                 input4 = 40;
             }
             else
             {
-                input4 = float.Parse(inputField4.text);
+                input4 = parsed4;
             }
         }
 
@@ -168,11 +168,6 @@ public class DP_MotionController : MonoBehaviour
         thetaDot2 = thetaDot02;
         thetaDot3 = thetaDot03;
         thetaDot4 = thetaDot04;
-
-        prevThetaDot1 = thetaDot01;
-        prevThetaDot2 = thetaDot02;
-        prevThetaDot3 = thetaDot03;
-        prevThetaDot4 = thetaDot04;
 
         sp1 = GameObject.Find("Sphere1");
         sp2 = GameObject.Find("Sphere2");
@@ -255,8 +250,8 @@ public class DP_MotionController : MonoBehaviour
 
                         if (initial1)
                         {
-                            thetaDot1 += 0.5f * dt * (coeff * (Mathf.Sin(theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1)) - (theta1 * theta1 * Mathf.Cos(theta12) + theta2 * theta2) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
-                            thetaDot2 += 0.5f * dt * (coeff * 2 * (Mathf.Sin(theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2)) + (2 * theta1 * theta1 + theta2 * theta2 * Mathf.Cos(theta12)) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
+                            thetaDot1 += 0.5f * dt * (coeff * (Mathf.Sin(theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1)) - (thetaDot1 * thetaDot1 * Mathf.Cos(theta12) + thetaDot2 * thetaDot2) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
+                            thetaDot2 += 0.5f * dt * (coeff * 2 * (Mathf.Sin(theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2)) + (2 * thetaDot1 * thetaDot1 + thetaDot2 * thetaDot2 * Mathf.Cos(theta12)) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
 
                             theta1 += thetaDot1 * dt;
                             theta2 += thetaDot2 * dt;
@@ -267,8 +262,8 @@ public class DP_MotionController : MonoBehaviour
                         }
                         else
                         {
-                            thetaDot1 += dt * (coeff * (Mathf.Sin(theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1)) - (theta1 * theta1 * Mathf.Cos(theta12) + theta2 * theta2) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
-                            thetaDot2 += dt * (coeff * 2 * (Mathf.Sin(theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2)) + (2 * theta1 * theta1 + theta2 * theta2 * Mathf.Cos(theta12)) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
+                            thetaDot1 += dt * (coeff * (Mathf.Sin(theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1)) - (thetaDot1 * thetaDot1 * Mathf.Cos(theta12) + thetaDot2 * thetaDot2) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
+                            thetaDot2 += dt * (coeff * 2 * (Mathf.Sin(theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2)) + (2 * thetaDot1 * thetaDot1 + thetaDot2 * thetaDot2 * Mathf.Cos(theta12)) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
 
                             theta1 += thetaDot1 * dt;
                             theta2 += thetaDot2 * dt;
@@ -278,24 +273,24 @@ public class DP_MotionController : MonoBehaviour
                     case 1:
                         theta12 = theta1 - theta2;
 
-                        thetaDot1 += dt * (coeff * (Mathf.Sin(theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1)) - (theta1 * theta1 * Mathf.Cos(theta12) + theta2 * theta2) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
-                        thetaDot2 += dt * (coeff * 2 * (Mathf.Sin(theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2)) + (2 * theta1 * theta1 + theta2 * theta2 * Mathf.Cos(theta12)) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
-
-                        // Method 1 moves the angles with the velocity from the previous frame. The
-                        // velocity just computed is only stored for use on the next step. Start sets
-                        // both prevThetaDot fields to the starting velocities.
-                        theta1 += prevThetaDot1 * dt;
-                        theta2 += prevThetaDot2 * dt;
-
+                        // Method 1 moves the angles with the velocity from before this step's
+                        // kick. It is kept here, so after a reset or a switch from another method
+                        // the first step also uses the current velocity.
                         prevThetaDot1 = thetaDot1;
                         prevThetaDot2 = thetaDot2;
+
+                        thetaDot1 += dt * (coeff * (Mathf.Sin(theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1)) - (thetaDot1 * thetaDot1 * Mathf.Cos(theta12) + thetaDot2 * thetaDot2) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
+                        thetaDot2 += dt * (coeff * 2 * (Mathf.Sin(theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2)) + (2 * thetaDot1 * thetaDot1 + thetaDot2 * thetaDot2 * Mathf.Cos(theta12)) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
+
+                        theta1 += prevThetaDot1 * dt;
+                        theta2 += prevThetaDot2 * dt;
                         break;
 
                     case 2:
                         theta12 = theta1 - theta2;
 
-                        thetaDot1 += dt * (coeff * (Mathf.Sin(theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1)) - (theta1 * theta1 * Mathf.Cos(theta12) + theta2 * theta2) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
-                        thetaDot2 += dt * (coeff * 2 * (Mathf.Sin(theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2)) + (2 * theta1 * theta1 + theta2 * theta2 * Mathf.Cos(theta12)) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
+                        thetaDot1 += dt * (coeff * (Mathf.Sin(theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1)) - (thetaDot1 * thetaDot1 * Mathf.Cos(theta12) + thetaDot2 * thetaDot2) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
+                        thetaDot2 += dt * (coeff * 2 * (Mathf.Sin(theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2)) + (2 * thetaDot1 * thetaDot1 + thetaDot2 * thetaDot2 * Mathf.Cos(theta12)) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
 
                         // Method 2 updates the velocity first and then moves the angle with that
                         // new velocity. The only difference from method 1 is this order.
@@ -309,8 +304,8 @@ public class DP_MotionController : MonoBehaviour
                         // Method 3 uses four-stage Runge-Kutta. Each k is already multiplied by
                         // dt, so it is an increment, not a rate. Stages 2 and 3 are evaluated at
                         // the half-step state and stage 4 at the full-step state.
-                        k1_thetaDot1 = dt * (coeff * (Mathf.Sin(theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1)) - (theta1 * theta1 * Mathf.Cos(theta12) + theta2 * theta2) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
-                        k1_thetaDot2 = dt * (coeff * 2 * (Mathf.Sin(theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2)) + (2 * theta1 * theta1 + theta2 * theta2 * Mathf.Cos(theta12)) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
+                        k1_thetaDot1 = dt * (coeff * (Mathf.Sin(theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1)) - (thetaDot1 * thetaDot1 * Mathf.Cos(theta12) + thetaDot2 * thetaDot2) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
+                        k1_thetaDot2 = dt * (coeff * 2 * (Mathf.Sin(theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2)) + (2 * thetaDot1 * thetaDot1 + thetaDot2 * thetaDot2 * Mathf.Cos(theta12)) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
 
                         k1_theta1 = thetaDot1 * dt;
                         k1_theta2 = thetaDot2 * dt;
@@ -319,24 +314,24 @@ public class DP_MotionController : MonoBehaviour
                         // every derivative formula reads it along with the shifted angles.
                         theta12 = (theta1 + 0.5f * k1_theta1) - (theta2 + 0.5f * k1_theta2);
 
-                        k2_thetaDot1 = dt * (coeff * (Mathf.Sin(theta2 + 0.5f * k1_theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1 + 0.5f * k1_theta1)) - ((theta1 + 0.5f * k1_theta1) * (theta1 + 0.5f * k1_theta1) * Mathf.Cos(theta12) + (theta2 + 0.5f * k1_theta2) * (theta2 + 0.5f * k1_theta2)) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
-                        k2_thetaDot2 = dt * (coeff * 2 * (Mathf.Sin(theta1 + 0.5f * k1_theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2 + 0.5f * k1_theta2)) + (2 * (theta1 + 0.5f * k1_theta1) * (theta1 + 0.5f * k1_theta1) + (theta2 + 0.5f * k1_theta2) * (theta2 + 0.5f * k1_theta2) * Mathf.Cos(theta12)) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
+                        k2_thetaDot1 = dt * (coeff * (Mathf.Sin(theta2 + 0.5f * k1_theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1 + 0.5f * k1_theta1)) - ((thetaDot1 + 0.5f * k1_thetaDot1) * (thetaDot1 + 0.5f * k1_thetaDot1) * Mathf.Cos(theta12) + (thetaDot2 + 0.5f * k1_thetaDot2) * (thetaDot2 + 0.5f * k1_thetaDot2)) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
+                        k2_thetaDot2 = dt * (coeff * 2 * (Mathf.Sin(theta1 + 0.5f * k1_theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2 + 0.5f * k1_theta2)) + (2 * (thetaDot1 + 0.5f * k1_thetaDot1) * (thetaDot1 + 0.5f * k1_thetaDot1) + (thetaDot2 + 0.5f * k1_thetaDot2) * (thetaDot2 + 0.5f * k1_thetaDot2) * Mathf.Cos(theta12)) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
 
                         k2_theta1 = (thetaDot1 + 0.5f * k1_thetaDot1) * dt;
                         k2_theta2 = (thetaDot2 + 0.5f * k1_thetaDot2) * dt;
 
                         theta12 = (theta1 + 0.5f * k2_theta1) - (theta2 + 0.5f * k2_theta2);
 
-                        k3_thetaDot1 = dt * (coeff * (Mathf.Sin(theta2 + 0.5f * k2_theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1 + 0.5f * k2_theta1)) - ((theta1 + 0.5f * k2_theta1) * (theta1 + 0.5f * k2_theta1) * Mathf.Cos(theta12) + (theta2 + 0.5f * k2_theta2) * (theta2 + 0.5f * k2_theta2)) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
-                        k3_thetaDot2 = dt * (coeff * 2 * (Mathf.Sin(theta1 + 0.5f * k2_theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2 + 0.5f * k2_theta2)) + (2 * (theta1 + 0.5f * k2_theta1) * (theta1 + 0.5f * k2_theta1) + (theta2 + 0.5f * k2_theta2) * (theta2 + 0.5f * k2_theta2) * Mathf.Cos(theta12)) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
+                        k3_thetaDot1 = dt * (coeff * (Mathf.Sin(theta2 + 0.5f * k2_theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1 + 0.5f * k2_theta1)) - ((thetaDot1 + 0.5f * k2_thetaDot1) * (thetaDot1 + 0.5f * k2_thetaDot1) * Mathf.Cos(theta12) + (thetaDot2 + 0.5f * k2_thetaDot2) * (thetaDot2 + 0.5f * k2_thetaDot2)) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
+                        k3_thetaDot2 = dt * (coeff * 2 * (Mathf.Sin(theta1 + 0.5f * k2_theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2 + 0.5f * k2_theta2)) + (2 * (thetaDot1 + 0.5f * k2_thetaDot1) * (thetaDot1 + 0.5f * k2_thetaDot1) + (thetaDot2 + 0.5f * k2_thetaDot2) * (thetaDot2 + 0.5f * k2_thetaDot2) * Mathf.Cos(theta12)) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
 
                         k3_theta1 = (thetaDot1 + 0.5f * k2_thetaDot1) * dt;
                         k3_theta2 = (thetaDot2 + 0.5f * k2_thetaDot2) * dt;
 
                         theta12 = (theta1 + k3_theta1) - (theta2 + k3_theta2);
 
-                        k4_thetaDot1 = dt * (coeff * (Mathf.Sin(theta2 + k3_theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1 + k3_theta1)) - ((theta1 + k3_theta1) * (theta1 + k3_theta1) * Mathf.Cos(theta12) + (theta2 + k3_theta2) * (theta2 + k3_theta2)) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
-                        k4_thetaDot2 = dt * (coeff * 2 * (Mathf.Sin(theta1 + k3_theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2 + k3_theta2)) + (2 * (theta1 + k3_theta1) * (theta1 + k3_theta1) + (theta2 + k3_theta2) * (theta2 + k3_theta2) * Mathf.Cos(theta12)) * Mathf.Sin(theta12) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12)));
+                        k4_thetaDot1 = dt * (coeff * (Mathf.Sin(theta2 + k3_theta2) * Mathf.Cos(theta12) - 2 * Mathf.Sin(theta1 + k3_theta1)) - ((thetaDot1 + k3_thetaDot1) * (thetaDot1 + k3_thetaDot1) * Mathf.Cos(theta12) + (thetaDot2 + k3_thetaDot2) * (thetaDot2 + k3_thetaDot2)) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
+                        k4_thetaDot2 = dt * (coeff * 2 * (Mathf.Sin(theta1 + k3_theta1) * Mathf.Cos(theta12) - Mathf.Sin(theta2 + k3_theta2)) + (2 * (thetaDot1 + k3_thetaDot1) * (thetaDot1 + k3_thetaDot1) + (thetaDot2 + k3_thetaDot2) * (thetaDot2 + k3_thetaDot2) * Mathf.Cos(theta12)) * Mathf.Sin(theta12)) / (2 - Mathf.Cos(theta12) * Mathf.Cos(theta12));
 
                         k4_theta1 = (thetaDot1 + k3_thetaDot1) * dt;
                         k4_theta2 = (thetaDot2 + k3_thetaDot2) * dt;
@@ -364,8 +359,8 @@ public class DP_MotionController : MonoBehaviour
 
                         if (initial2)
                         {
-                            thetaDot3 += 0.5f * dt * (coeff * (Mathf.Sin(theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3)) - (theta3 * theta3 * Mathf.Cos(theta34) + theta4 * theta4) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
-                            thetaDot4 += 0.5f * dt * (coeff * 2 * (Mathf.Sin(theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4)) + (2 * theta3 * theta3 + theta4 * theta4 * Mathf.Cos(theta34)) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
+                            thetaDot3 += 0.5f * dt * (coeff * (Mathf.Sin(theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3)) - (thetaDot3 * thetaDot3 * Mathf.Cos(theta34) + thetaDot4 * thetaDot4) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
+                            thetaDot4 += 0.5f * dt * (coeff * 2 * (Mathf.Sin(theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4)) + (2 * thetaDot3 * thetaDot3 + thetaDot4 * thetaDot4 * Mathf.Cos(theta34)) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
 
                             theta3 += thetaDot3 * dt;
                             theta4 += thetaDot4 * dt;
@@ -374,8 +369,8 @@ public class DP_MotionController : MonoBehaviour
                         }
                         else
                         {
-                            thetaDot3 += dt * (coeff * (Mathf.Sin(theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3)) - (theta3 * theta3 * Mathf.Cos(theta34) + theta4 * theta4) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
-                            thetaDot4 += dt * (coeff * 2 * (Mathf.Sin(theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4)) + (2 * theta3 * theta3 + theta4 * theta4 * Mathf.Cos(theta34)) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
+                            thetaDot3 += dt * (coeff * (Mathf.Sin(theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3)) - (thetaDot3 * thetaDot3 * Mathf.Cos(theta34) + thetaDot4 * thetaDot4) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
+                            thetaDot4 += dt * (coeff * 2 * (Mathf.Sin(theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4)) + (2 * thetaDot3 * thetaDot3 + thetaDot4 * thetaDot4 * Mathf.Cos(theta34)) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
 
                             theta3 += thetaDot3 * dt;
                             theta4 += thetaDot4 * dt;
@@ -385,21 +380,21 @@ public class DP_MotionController : MonoBehaviour
                     case 1:
                         theta34 = theta3 - theta4;
 
-                        thetaDot3 += dt * (coeff * (Mathf.Sin(theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3)) - (theta3 * theta3 * Mathf.Cos(theta34) + theta4 * theta4) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
-                        thetaDot4 += dt * (coeff * 2 * (Mathf.Sin(theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4)) + (2 * theta3 * theta3 + theta4 * theta4 * Mathf.Cos(theta34)) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
+                        prevThetaDot3 = thetaDot3;
+                        prevThetaDot4 = thetaDot4;
+
+                        thetaDot3 += dt * (coeff * (Mathf.Sin(theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3)) - (thetaDot3 * thetaDot3 * Mathf.Cos(theta34) + thetaDot4 * thetaDot4) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
+                        thetaDot4 += dt * (coeff * 2 * (Mathf.Sin(theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4)) + (2 * thetaDot3 * thetaDot3 + thetaDot4 * thetaDot4 * Mathf.Cos(theta34)) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
 
                         theta3 += prevThetaDot3 * dt;
                         theta4 += prevThetaDot4 * dt;
-
-                        prevThetaDot3 = thetaDot3;
-                        prevThetaDot4 = thetaDot4;
                         break;
 
                     case 2:
                         theta34 = theta3 - theta4;
 
-                        thetaDot3 += dt * (coeff * (Mathf.Sin(theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3)) - (theta3 * theta3 * Mathf.Cos(theta34) + theta4 * theta4) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
-                        thetaDot4 += dt * (coeff * 2 * (Mathf.Sin(theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4)) + (2 * theta3 * theta3 + theta4 * theta4 * Mathf.Cos(theta34)) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
+                        thetaDot3 += dt * (coeff * (Mathf.Sin(theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3)) - (thetaDot3 * thetaDot3 * Mathf.Cos(theta34) + thetaDot4 * thetaDot4) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
+                        thetaDot4 += dt * (coeff * 2 * (Mathf.Sin(theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4)) + (2 * thetaDot3 * thetaDot3 + thetaDot4 * thetaDot4 * Mathf.Cos(theta34)) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
 
                         theta3 += thetaDot3 * dt;
                         theta4 += thetaDot4 * dt;
@@ -408,32 +403,32 @@ public class DP_MotionController : MonoBehaviour
                     case 3:
                         theta34 = theta3 - theta4;
 
-                        k1_thetaDot3 = dt * (coeff * (Mathf.Sin(theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3)) - (theta3 * theta3 * Mathf.Cos(theta34) + theta4 * theta4) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
-                        k1_thetaDot4 = dt * (coeff * 2 * (Mathf.Sin(theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4)) + (2 * theta3 * theta3 + theta4 * theta4 * Mathf.Cos(theta34)) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
+                        k1_thetaDot3 = dt * (coeff * (Mathf.Sin(theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3)) - (thetaDot3 * thetaDot3 * Mathf.Cos(theta34) + thetaDot4 * thetaDot4) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
+                        k1_thetaDot4 = dt * (coeff * 2 * (Mathf.Sin(theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4)) + (2 * thetaDot3 * thetaDot3 + thetaDot4 * thetaDot4 * Mathf.Cos(theta34)) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
 
                         k1_theta3 = thetaDot3 * dt;
                         k1_theta4 = thetaDot4 * dt;
 
                         theta34 = (theta3 + 0.5f * k1_theta3) - (theta4 + 0.5f * k1_theta4);
 
-                        k2_thetaDot3 = dt * (coeff * (Mathf.Sin(theta4 + 0.5f * k1_theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3 + 0.5f * k1_theta3)) - ((theta3 + 0.5f * k1_theta3) * (theta3 + 0.5f * k1_theta3) * Mathf.Cos(theta34) + (theta4 + 0.5f * k1_theta4) * (theta4 + 0.5f * k1_theta4)) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
-                        k2_thetaDot4 = dt * (coeff * 2 * (Mathf.Sin(theta3 + 0.5f * k1_theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4 + 0.5f * k1_theta4)) + (2 * (theta3 + 0.5f * k1_theta3) * (theta3 + 0.5f * k1_theta3) + (theta4 + 0.5f * k1_theta4) * (theta4 + 0.5f * k1_theta4) * Mathf.Cos(theta34)) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
+                        k2_thetaDot3 = dt * (coeff * (Mathf.Sin(theta4 + 0.5f * k1_theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3 + 0.5f * k1_theta3)) - ((thetaDot3 + 0.5f * k1_thetaDot3) * (thetaDot3 + 0.5f * k1_thetaDot3) * Mathf.Cos(theta34) + (thetaDot4 + 0.5f * k1_thetaDot4) * (thetaDot4 + 0.5f * k1_thetaDot4)) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
+                        k2_thetaDot4 = dt * (coeff * 2 * (Mathf.Sin(theta3 + 0.5f * k1_theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4 + 0.5f * k1_theta4)) + (2 * (thetaDot3 + 0.5f * k1_thetaDot3) * (thetaDot3 + 0.5f * k1_thetaDot3) + (thetaDot4 + 0.5f * k1_thetaDot4) * (thetaDot4 + 0.5f * k1_thetaDot4) * Mathf.Cos(theta34)) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
 
                         k2_theta3 = (thetaDot3 + 0.5f * k1_thetaDot3) * dt;
                         k2_theta4 = (thetaDot4 + 0.5f * k1_thetaDot4) * dt;
 
                         theta34 = (theta3 + 0.5f * k2_theta3) - (theta4 + 0.5f * k2_theta4);
 
-                        k3_thetaDot3 = dt * (coeff * (Mathf.Sin(theta4 + 0.5f * k2_theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3 + 0.5f * k2_theta3)) - ((theta3 + 0.5f * k2_theta3) * (theta3 + 0.5f * k2_theta3) * Mathf.Cos(theta34) + (theta4 + 0.5f * k2_theta4) * (theta4 + 0.5f * k2_theta4)) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
-                        k3_thetaDot4 = dt * (coeff * 2 * (Mathf.Sin(theta3 + 0.5f * k2_theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4 + 0.5f * k2_theta4)) + (2 * (theta3 + 0.5f * k2_theta3) * (theta3 + 0.5f * k2_theta3) + (theta4 + 0.5f * k2_theta4) * (theta4 + 0.5f * k2_theta4) * Mathf.Cos(theta34)) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
+                        k3_thetaDot3 = dt * (coeff * (Mathf.Sin(theta4 + 0.5f * k2_theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3 + 0.5f * k2_theta3)) - ((thetaDot3 + 0.5f * k2_thetaDot3) * (thetaDot3 + 0.5f * k2_thetaDot3) * Mathf.Cos(theta34) + (thetaDot4 + 0.5f * k2_thetaDot4) * (thetaDot4 + 0.5f * k2_thetaDot4)) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
+                        k3_thetaDot4 = dt * (coeff * 2 * (Mathf.Sin(theta3 + 0.5f * k2_theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4 + 0.5f * k2_theta4)) + (2 * (thetaDot3 + 0.5f * k2_thetaDot3) * (thetaDot3 + 0.5f * k2_thetaDot3) + (thetaDot4 + 0.5f * k2_thetaDot4) * (thetaDot4 + 0.5f * k2_thetaDot4) * Mathf.Cos(theta34)) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
 
                         k3_theta3 = (thetaDot3 + 0.5f * k2_thetaDot3) * dt;
                         k3_theta4 = (thetaDot4 + 0.5f * k2_thetaDot4) * dt;
 
                         theta34 = (theta3 + k3_theta3) - (theta4 + k3_theta4);
 
-                        k4_thetaDot3 = dt * (coeff * (Mathf.Sin(theta4 + k3_theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3 + k3_theta3)) - ((theta3 + k3_theta3) * (theta3 + k3_theta3) * Mathf.Cos(theta34) + (theta4 + k3_theta4) * (theta4 + k3_theta4)) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
-                        k4_thetaDot4 = dt * (coeff * 2 * (Mathf.Sin(theta3 + k3_theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4 + k3_theta4)) + (2 * (theta3 + k3_theta3) * (theta3 + k3_theta3) + (theta4 + k3_theta4) * (theta4 + k3_theta4) * Mathf.Cos(theta34)) * Mathf.Sin(theta34) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34)));
+                        k4_thetaDot3 = dt * (coeff * (Mathf.Sin(theta4 + k3_theta4) * Mathf.Cos(theta34) - 2 * Mathf.Sin(theta3 + k3_theta3)) - ((thetaDot3 + k3_thetaDot3) * (thetaDot3 + k3_thetaDot3) * Mathf.Cos(theta34) + (thetaDot4 + k3_thetaDot4) * (thetaDot4 + k3_thetaDot4)) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
+                        k4_thetaDot4 = dt * (coeff * 2 * (Mathf.Sin(theta3 + k3_theta3) * Mathf.Cos(theta34) - Mathf.Sin(theta4 + k3_theta4)) + (2 * (thetaDot3 + k3_thetaDot3) * (thetaDot3 + k3_thetaDot3) + (thetaDot4 + k3_thetaDot4) * (thetaDot4 + k3_thetaDot4) * Mathf.Cos(theta34)) * Mathf.Sin(theta34)) / (2 - Mathf.Cos(theta34) * Mathf.Cos(theta34));
 
                         k4_theta3 = (thetaDot3 + k3_thetaDot3) * dt;
                         k4_theta4 = (thetaDot4 + k3_thetaDot4) * dt;
@@ -469,10 +464,10 @@ public class DP_MotionController : MonoBehaviour
             dispTime.text = "t = " + time.ToString("N2") + " [s]";
 
             // Energy is measured from the same y = 0 level as in Start: each potential term uses
-            // the bob's height 2 - cos(...). For unit mass and length, each kinetic term reduces
-            // to 0.5 * thetaDot squared.
-            energy12 = 0.5f * mass * length * length * thetaDot1 * thetaDot1 + mass * gravityAcc * length * (2 - Mathf.Cos(theta1)) + 0.5f * mass * length * length * thetaDot2 * thetaDot2 + mass * gravityAcc * length * (2 - Mathf.Cos(theta1) - Mathf.Cos(theta2));
-            energy34 = 0.5f * mass * length * length * thetaDot3 * thetaDot3 + mass * gravityAcc * length * (2 - Mathf.Cos(theta3)) + 0.5f * mass * length * length * thetaDot4 * thetaDot4 + mass * gravityAcc * length * (2 - Mathf.Cos(theta3) - Mathf.Cos(theta4));
+            // the bob's height 2 - cos(...). The lower bob moves with both rods, so its kinetic
+            // term adds the upper bob's velocity and the cross term with cos(theta1 - theta2).
+            energy12 = 0.5f * mass * length * length * thetaDot1 * thetaDot1 + mass * gravityAcc * length * (2 - Mathf.Cos(theta1)) + 0.5f * mass * length * length * (thetaDot1 * thetaDot1 + thetaDot2 * thetaDot2 + 2 * thetaDot1 * thetaDot2 * Mathf.Cos(theta1 - theta2)) + mass * gravityAcc * length * (2 - Mathf.Cos(theta1) - Mathf.Cos(theta2));
+            energy34 = 0.5f * mass * length * length * thetaDot3 * thetaDot3 + mass * gravityAcc * length * (2 - Mathf.Cos(theta3)) + 0.5f * mass * length * length * (thetaDot3 * thetaDot3 + thetaDot4 * thetaDot4 + 2 * thetaDot3 * thetaDot4 * Mathf.Cos(theta3 - theta4)) + mass * gravityAcc * length * (2 - Mathf.Cos(theta3) - Mathf.Cos(theta4));
 
             // The ratio assumes initialEnergy is not zero. Slider limits set in the scene clamp
             // how much of the ratio is visible.

@@ -148,24 +148,24 @@ public class NI_MotionController : MonoBehaviour
 
 //以下、インプットフィールド編。初期値設定を外部から変更可能に
 
-        if(inputField1.text!="")//もし入力値がからではないのなら
+        if(float.TryParse(inputField1.text, out float parsed1))//もし入力値が数として読めるのなら
         {
-          theta01_deg = float.Parse(inputField1.text);//入力された値を入れる
-        }else{//入力値がからであるのなら
+          theta01_deg = parsed1;//入力された値を入れる
+        }else{//入力値がからか数でないのなら
           theta01_deg = initVal1;//初期値のコードで設定してある姿勢の値を入れる
         }
 
-        if(inputField2.text!="")//もし入力値がからではないのなら
+        if(float.TryParse(inputField2.text, out float parsed2))//もし入力値が数として読めるのなら
         {
-          theta02_deg = float.Parse(inputField2.text);//入力された値を入れる
-        }else{//入力値がからであるのなら
+          theta02_deg = parsed2;//入力された値を入れる
+        }else{//入力値がからか数でないのなら
           theta02_deg = initVal2;//初期値のコードで設定してある姿勢の値を入れる
         }
 
-        if(inputField3.text!="")//もし入力値がからではないのなら
+        if(float.TryParse(inputField3.text, out float parsed3))//もし入力値が数として読めるのなら
         {
-          theta03_deg = float.Parse(inputField3.text);//入力された値を入れる
-        }else{//入力値がからであるのなら
+          theta03_deg = parsed3;//入力された値を入れる
+        }else{//入力値がからか数でないのなら
           theta03_deg = initVal3;//初期値のコードで設定してある姿勢の値を入れる
         }
 //以上、インプットフィールド編。

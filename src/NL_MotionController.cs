@@ -179,26 +179,25 @@ public class NL_MotionController : MonoBehaviour
         T2 = 0.0f;//初期化
         T3 = 0.0f;//初期化
 
-        // Empty text falls back to the default angle; text float.Parse cannot read throws and
-        // stops the rest of Start.
-        if(inputField1.text!="")//もし入力値がからではないのなら
+        // Empty text, or text that is not a number, falls back to the default angle.
+        if(float.TryParse(inputField1.text, out float parsed1))//もし入力値が数として読めるのなら
         {
-          theta01_deg = float.Parse(inputField1.text);//入力された値を入れる
-        }else{//入力値がからであるのなら
+          theta01_deg = parsed1;//入力された値を入れる
+        }else{//入力値がからか数でないのなら
           theta01_deg = initVal1;//初期値のコードで設定してある姿勢の値を入れる
         }
 
-        if(inputField2.text!="")//もし入力値がからではないのなら
+        if(float.TryParse(inputField2.text, out float parsed2))//もし入力値が数として読めるのなら
         {
-          theta02_deg = float.Parse(inputField2.text);//入力された値を入れる
-        }else{//入力値がからであるのなら
+          theta02_deg = parsed2;//入力された値を入れる
+        }else{//入力値がからか数でないのなら
           theta02_deg = initVal2;//初期値のコードで設定してある姿勢の値を入れる
         }
 
-        if(inputField3.text!="")//もし入力値がからではないのなら
+        if(float.TryParse(inputField3.text, out float parsed3))//もし入力値が数として読めるのなら
         {
-          theta03_deg = float.Parse(inputField3.text);//入力された値を入れる
-        }else{//入力値がからであるのなら
+          theta03_deg = parsed3;//入力された値を入れる
+        }else{//入力値がからか数でないのなら
           theta03_deg = initVal3;//初期値のコードで設定してある姿勢の値を入れる
         }
 
@@ -254,7 +253,11 @@ public class NL_MotionController : MonoBehaviour
         //　鉛直下向きからのこの動きを偏角θを用いてsinやcosを使って表現する
         if(!nl_stopButton.GetComponent<NL_StopButton>().stopFlg)
         {
-            record.text = "周期を記録中";
+            // Once pendulum 3 has ended the recording, its finished message stays.
+            if(count3<=maxCount+1)
+            {
+                record.text = "周期を記録中";
+            }
 
             tmpThetaDot1 = thetaDot1;
             tmpThetaDot2 = thetaDot2;

@@ -173,9 +173,10 @@ public class JobTests
     public void NumericalIntegralResetRestartsFromTypedAnglesOrTenDegrees()
     {
         Player.Load("NumericalIntegral");
-        Do("click NI_StartButton", "frames 100", "type InputField1 20", "click NI_ResetButton", "frames 5");
+        Do("click NI_StartButton", "frames 100", "type InputField1 20", "type InputField2 abc", "click NI_ResetButton", "frames 5");
         Assert.Equal(Sin(20), Position("Sphere1").x, 5);
         Assert.Equal(Sin(10), Position("Sphere2").x, 5);
+        Assert.Equal(Sin(10), Position("Sphere3").x, 5);
         Assert.Equal(1, Slider("Slider1"));
         Do("click NI_StartButton", "frames 1");
         Assert.Equal("t = 0.01667 [s]", Text("TimeText"));
@@ -219,6 +220,10 @@ public class JobTests
         Do("frames 10");
         Assert.Equal(frozen, Position("Sphere2"));
         Assert.NotEqual(moving, Position("Sphere4"));
+
+        Player.Load("DoublePendulum2");
+        Do("pick Dropdown2 3", "click DP_StartButton", "frames 600");
+        Assert.Equal(1, Slider("Slider2"), 3);
     }
 
     [Fact]
